@@ -59,7 +59,7 @@ public class Build : MonoBehaviour
 
             isDead = true;
 
-            foreach (Collider col in GetComponents<Collider>())
+            foreach (Collider2D col in GetComponents<Collider2D>())
                 col.enabled = false;
 
             anim.SetBool("isDead", true);

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: its scene manager.
+namespace UnityEngine.SceneManagement;
+
+public struct Scene
+{
+    public int buildIndex { get; internal set; }
+}
+
+public static class SceneManager
+{
+    public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.activeScene }; }
+
+    // The scene is emptied and built again as the next frame starts.
+    public static void LoadScene(int sceneBuildIndex) { Engine.sceneToLoad = sceneBuildIndex; }
+}
