@@ -37,7 +37,7 @@ public static class Program
         }
     }
 
-    // Loads the scene and plays its first frame.
+    // Plays a frame that loads the scene.
     public static void Load()
     {
         Engine.scenesInBuild = new Action[] { BuildScene };

@@ -201,7 +201,6 @@ public class JobTests
         Play(50);
         Assert.Equal(At(10, 0), footman.transform.position);
         Engine.Frame(KeyCode.R);
-        Engine.Frame();
         Assert.Null(Find("Footman(Clone)"));
         bool quit = false;
         Application.quitting += () => quit = true;

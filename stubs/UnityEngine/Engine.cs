@@ -18,14 +18,6 @@ public static class Engine
     // One frame, at a fixed Time.deltaTime, with these keys and mouse buttons pressed.
     public static void Frame(params KeyCode[] keys)
     {
-        if (sceneToLoad >= 0)
-        {
-            scene.ToList().ForEach(Remove);
-            contacts.Clear();
-            activeScene = sceneToLoad;
-            sceneToLoad = -1;
-            scenesInBuild[activeScene]();
-        }
         Input.pressed = new HashSet<KeyCode>(keys);
         Time.time += Time.deltaTime;
         foreach (MonoBehaviour script in Components<MonoBehaviour>().Where(s => s.enabled && !s.started))
@@ -40,6 +32,14 @@ public static class Engine
             animator.Update();
         doomed.ForEach(Remove);
         doomed.Clear();
+        if (sceneToLoad >= 0)
+        {
+            scene.ToList().ForEach(Remove);
+            contacts.Clear();
+            activeScene = sceneToLoad;
+            sceneToLoad = -1;
+            scenesInBuild[activeScene]();
+        }
     }
 
     internal static List<T> Components<T>() { return scene.SelectMany(o => o.GetComponents<T>()).ToList(); }

@@ -10,6 +10,6 @@ public static class SceneManager
 {
     public static Scene GetActiveScene() { return new Scene { buildIndex = Engine.activeScene }; }
 
-    // The scene is emptied and built again as the next frame starts.
+    // The scene is emptied and built again as the frame ends.
     public static void LoadScene(int sceneBuildIndex) { Engine.sceneToLoad = sceneBuildIndex; }
 }
