@@ -34,8 +34,8 @@ public static class Engine
         doomed.Clear();
         if (sceneToLoad >= 0)
         {
-            scene.ToList().ForEach(Remove);
             contacts.Clear();
+            scene.ToList().ForEach(Remove);
             activeScene = sceneToLoad;
             sceneToLoad = -1;
             scenesInBuild[activeScene]();
@@ -64,17 +64,20 @@ public static class Engine
         }
     }
 
-    // A destroyed collider's contacts end too; only the live side hears of it.
     static void Exit((Collider2D a, Collider2D b) pair)
     {
-        if (pair.a != null)
-            pair.a.gameObject.SendMessage("OnTriggerExit2D", pair.b);
-        if (pair.b != null)
-            pair.b.gameObject.SendMessage("OnTriggerExit2D", pair.a);
+        pair.a.gameObject.SendMessage("OnTriggerExit2D", pair.b);
+        pair.b.gameObject.SendMessage("OnTriggerExit2D", pair.a);
     }
 
+    // Its contacts get their exit while it still stands; then it goes, with its children.
     static void Remove(GameObject o)
     {
+        foreach ((Collider2D, Collider2D) pair in contacts.Where(p => p.Item1.gameObject == o || p.Item2.gameObject == o).ToList())
+        {
+            contacts.Remove(pair);
+            Exit(pair);
+        }
         foreach (Transform child in o.transform.children)
             Remove(child.gameObject);
         o.destroyed = true;
