@@ -45,7 +45,6 @@ public static class Program
         Engine.Frame();
     }
 
-    // The screen: each live object, a soldier's facing and death, a building's sprite, the UI text.
     static void Look()
     {
         foreach (GameObject o in Engine.scene)

@@ -69,7 +69,7 @@ public class ControlUnit : MonoBehaviour
                 if (hit.collider == null || !hit.collider.CompareTag("unselect")) { stayFocus = false; }
 
                 //Select sound unit
-                if (Elem.Count > 0) Elem[0].GetComponent<Footmen>().PlayAudio();
+                if (Elem.Count > 0 && Elem[0] != null) Elem[0].GetComponent<Footmen>().PlayAudio();
 
                 // Every left click also moves the selection to the click point, including a click
                 // on a unit.

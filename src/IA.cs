@@ -17,7 +17,7 @@ public class IA : MonoBehaviour
     void Update()
     {
         //Protect base
-        if (BeAttack && Vector3.Distance(protectBase.position, transform.localPosition) > 1)
+        if (BeAttack && Vector3.Distance(protectBase.position, transform.position) > 1)
         {
             scriptParent.SetRay(protectBase.position);
         }//focus on the main target

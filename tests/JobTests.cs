@@ -7,7 +7,6 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays the scene that the game's start builds, frame by frame.
 public class JobTests
 {
     readonly StringWriter log = new StringWriter();
@@ -91,7 +90,7 @@ public class JobTests
         Click(f[0].transform.position);
         Click(f[1].transform.position, KeyCode.LeftControl);
         f[0].GetComponent<Footmen>().life = -1;
-        Play(1);
+        Play(60);
         Click(At(0, 1));
         Play(130);
         Assert.Equal(At(0, 1), f[1].transform.position);
@@ -153,10 +152,13 @@ public class JobTests
         Place(footman, grunt.transform.position.x - 2, 2);
         Play(40);
         Assert.True(grunt.transform.position.y > 0.5f);
-        Place(footman, 10, 0);
+        Place(footman, 8.6f, 0);
         float x = grunt.transform.position.x;
         Play(20);
         Assert.True(grunt.transform.position.x > x + 0.5f);
+        Place(grunt, 9.4f, 0);
+        Play(3);
+        Assert.Equal(22, grunt.GetComponent<Animator>().GetInteger("Direction"));
         footman.GetComponent<Footmen>().life = -1;
         Play(2);
         x = grunt.transform.position.x;

@@ -101,7 +101,8 @@ public class GameObject : Object
 
     public bool CompareTag(string tag) { return this.tag == tag; }
 
-    public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+    // Throws once destroyed, as in Unity.
+    public T GetComponent<T>() { return destroyed ? throw new MissingReferenceException() : components.OfType<T>().FirstOrDefault(); }
 
     public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
@@ -193,4 +194,8 @@ public class Transform : Component
 public sealed class RequireComponent : Attribute
 {
     public RequireComponent(Type requiredComponent) { }
+}
+
+public class MissingReferenceException : Exception
+{
 }

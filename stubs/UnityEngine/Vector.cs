@@ -33,7 +33,7 @@ public struct Vector3
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
     {
         float distance = Distance(current, target);
-        if (distance <= maxDistanceDelta || distance == 0)
+        if (distance <= maxDistanceDelta)
             return target;
         float k = maxDistanceDelta / distance;
         return new Vector3(current.x + (target.x - current.x) * k, current.y + (target.y - current.y) * k, current.z + (target.z - current.z) * k);
