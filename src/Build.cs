@@ -12,7 +12,7 @@ public class Build : MonoBehaviour
 
     private bool isDead;
     private float lifeStart;
-    private int secondTmp;
+    private int lastLife;
     private AudioSource[] audioHelp;
     private Animator anim;
     private SpriteRenderer spriteActual;
@@ -21,7 +21,7 @@ public class Build : MonoBehaviour
     {
         lifeStart = life;
         // Integer copy of life, used to log a hit only when the whole-number HP drops.
-        secondTmp = (int)life;
+        lastLife = (int)life;
         anim = GetComponent<Animator>();
         audioHelp = GetComponents<AudioSource>();
         spriteActual = GetComponent<SpriteRenderer>();
@@ -100,10 +100,10 @@ public class Build : MonoBehaviour
             }
 
 
-            if (secondTmp > life)
+            if (lastLife > life)
                 Debug.Log(name + "[" + (int)life + "/" + lifeStart + "]" + "HP has been attacked.");
 
-            secondTmp = (int)life;
+            lastLife = (int)life;
 
             if (!audioHelp[0].isPlaying)
                 audioHelp[0].Play();

@@ -16,12 +16,12 @@ public class Footmen : MonoBehaviour
     private Vector3 ray;
     private float angle;
     private Animator anim;
-    private int secondTmp;
+    private int lastLife;
     private float lifeStart;
     void Awake()
     {
         lifeStart = life;
-        secondTmp = (int)life;
+        lastLife = (int)life;
         ray = Vector3.zero;
         anim = GetComponent<Animator>();
     }
@@ -225,10 +225,10 @@ public class Footmen : MonoBehaviour
             // once it falls to 1 or below.
             script.isAttack = life > 1;
 
-            if (secondTmp > life)
+            if (lastLife > life)
                 Debug.Log(name + "[" + (int)life + "/" + lifeStart + "]" + "HP has been attacked.");
 
-            secondTmp = (int)life;
+            lastLife = (int)life;
         }
     }
 }
